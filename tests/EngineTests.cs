@@ -1,0 +1,41 @@
+using UnityEngine;
+using Xunit;
+
+// The engine's state is static: every test runs in one collection, one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class EngineTests
+{
+    [Fact]
+    public void EnemyThrowsMisilsThatFlyAwayAndThePowerHurtsIt()
+    {
+        Engine.Reset();
+        EnemyControl enemy = null;
+        Engine.RegisterScene("arena", () =>
+        {
+            var misil = Engine.MakePrefab(new GameObject("Misil") { tag = "projectile" });
+            misil.AddComponent<EnemyMisilBehavior>();
+            var go = new GameObject("Enemy") { tag = "enemy" };
+            go.transform.position = new Vector3(1, 0, 0);
+            go.AddComponent<BoxCollider2D>();
+            enemy = go.AddComponent<EnemyControl>();
+            Engine.SetField(enemy, "misilPrefab", misil);
+        });
+        Engine.LoadScene("arena");
+        enemy.Activate();
+        Engine.Run(1.6f);
+        var thrown = GameObject.FindGameObjectsWithTag("projectile");
+        Assert.Single(thrown);
+        Assert.True(thrown[0].transform.position.x < 1);
+        Engine.Run(1.6f);
+        Assert.False(thrown[0]);
+
+        var power = new GameObject("Power");
+        power.AddComponent<BoxCollider2D>().isTrigger = true;
+        power.AddComponent<Rigidbody2D>();
+        power.AddComponent<PlayerPower>();
+        Engine.Run(0.2f);
+        Assert.Equal(90, enemy.health);
+        Assert.False(power);
+    }
+}
