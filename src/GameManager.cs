@@ -250,9 +250,9 @@ public class GameManager : MonoBehaviour
                 }
       }
 
-      playerHealthBar.fillAmount = playerControl.health/100;
-      playerPowerBar.fillAmount = playerControl.power/100;
-      enemyHealthBar.fillAmount = enemyControl.health/100;
+      playerHealthBar.fillAmount = playerControl.health/100f;
+      playerPowerBar.fillAmount = playerControl.power/100f;
+      enemyHealthBar.fillAmount = enemyControl.health/100f;
 
       if (playerControl.health <= 0 && currentState == GameState.fighting)
       {

@@ -102,6 +102,7 @@ public class GameTests
         Assert.Equal(0, kidSprite.color.g);
         Engine.Run(0.2f);
         Assert.Equal(90, kid.health);
+        Assert.Equal(0.9f, Image("KidHealth").fillAmount);
         Assert.Equal(1, kidSprite.color.g);
         Engine.Run(14);
         Assert.Equal(0, kid.health);
@@ -158,12 +159,14 @@ public class GameTests
         var kid = Find<PlayerControl>();
         var enemy = Find<EnemyControl>();
         Assert.Equal(10, kid.power);
+        Assert.Equal(0.1f, Image("KidPower").fillAmount);
         Engine.Run(5.5f);
         int power = kid.power;
         Engine.Key("ctrl", 0.1f);
         Assert.Equal(power - 5, kid.power);
         Engine.Run(0.3f);
         Assert.Equal(90, enemy.health);
+        Assert.Equal(0.9f, Image("EnemyHealth").fillAmount);
 
         kid.power = 0;
         Engine.Key("ctrl", 0.1f);
