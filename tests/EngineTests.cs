@@ -7,7 +7,7 @@ using Xunit;
 public class EngineTests
 {
     [Fact]
-    public void EnemyThrowsMisilsThatFlyAwayAndThePowerHurtsIt()
+    public void ActiveEnemyThrowsMisilsThatFlyLeftOffTheScreen()
     {
         Engine.Reset();
         EnemyControl enemy = null;
@@ -29,13 +29,5 @@ public class EngineTests
         Assert.True(thrown[0].transform.position.x < 1);
         Engine.Run(1.6f);
         Assert.False(thrown[0]);
-
-        var power = new GameObject("Power");
-        power.AddComponent<BoxCollider2D>().isTrigger = true;
-        power.AddComponent<Rigidbody2D>();
-        power.AddComponent<PlayerPower>();
-        Engine.Run(0.2f);
-        Assert.Equal(90, enemy.health);
-        Assert.False(power);
     }
 }

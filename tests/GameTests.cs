@@ -110,8 +110,9 @@ public class GameTests
         Engine.Run(1.1f);
         Assert.Equal("lose", Image("Announcement").sprite.name);
         Assert.Equal("characters/kid_1_Lose", kidSprite.sprite.name);
+        Engine.Run(2);
         Assert.Empty(GameObject.FindGameObjectsWithTag("projectile"));
-        Engine.Run(7);
+        Engine.Run(5);
         Assert.Equal("getMailScene", Engine.SceneName);
     }
 

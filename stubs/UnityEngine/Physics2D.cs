@@ -55,7 +55,7 @@ namespace UnityEngine
                     if (a.gameObject == b.gameObject || (bodyA == null && bodyB == null)) continue;
                     Vector2 d = b.transform.position - a.transform.position;
                     float ox = (a.size.x + b.size.x) / 2 - Math.Abs(d.x), oy = (a.size.y + b.size.y) / 2 - Math.Abs(d.y);
-                    if (ox < -0.001f || oy < -0.001f || !a || !b) { contacts.Remove((a, b)); continue; }
+                    if (ox < -0.001f || oy < -0.001f) { contacts.Remove((a, b)); continue; }
                     bool trigger = a.isTrigger || b.isTrigger;
                     if (!trigger && ox > 0 && oy > 0)
                     {
