@@ -34,19 +34,24 @@ public class CharacterAnimator : MonoBehaviour {
 
     [SerializeField] float _flashTime = 0.1f;
 
+    Image _myImage;
+    SpriteRenderer _spriteRenderer;
+
     void Awake () {
+        _myImage = GetComponent<Image>();
+        _spriteRenderer = GetComponent<SpriteRenderer>();
         UpdateSprite();
     }
 
     void UpdateSprite () {
         Sprite sprite = Resources.Load<Sprite>("characters/kid_" + m_currentCharacterID + "_" + m_currentAnimation);
 
-        if (GetComponent<Image>() != null) {
-            GetComponent<Image>().sprite = sprite;
+        if (_myImage != null) {
+            _myImage.sprite = sprite;
         }
 
-        if (GetComponent<SpriteRenderer>() != null) {
-            GetComponent<SpriteRenderer>().sprite = sprite;
+        if (_spriteRenderer != null) {
+            _spriteRenderer.sprite = sprite;
         }
     }
 
@@ -62,12 +67,12 @@ public class CharacterAnimator : MonoBehaviour {
     }
 
     void SetColor (Color color) {
-        if (GetComponent<Image>() != null) {
-            GetComponent<Image>().color = color;
+        if (_myImage != null) {
+            _myImage.color = color;
         }
 
-        if (GetComponent<SpriteRenderer>() != null) {
-            GetComponent<SpriteRenderer>().color = color;
+        if (_spriteRenderer != null) {
+            _spriteRenderer.color = color;
         }
     }
 }
