@@ -228,6 +228,7 @@ public class GameManager : MonoBehaviour
                 {
                     Invoke("GoGetMail", 8);
                     StartCoroutine(StartLoseUIAnimations());
+                    exit = false;
                 }
                 else
                 {
@@ -239,6 +240,7 @@ public class GameManager : MonoBehaviour
                             Debug.Log("Fading to continue scene");
                             UIJoystick.SetActiveAllButtons(false);
                             Invoke("GoContinueScene", 4f);
+                            exit = false;
                         }
 
                     }
@@ -246,6 +248,7 @@ public class GameManager : MonoBehaviour
                     {
                         UIJoystick.SetActiveAllButtons(false);
                         Invoke("GoCutScene", 4f);
+                        exit = false;
                     }
                 }
       }

@@ -191,6 +191,8 @@ public class GameTests
     [Fact]
     public void Round2LosingOpensContinue()
     {
+        var log = new List<string>();
+        Engine.Output = log.Add;
         Fight(2, 0);
         Engine.Run(8);
         Find<PlayerControl>().health = 10;
@@ -199,6 +201,8 @@ public class GameTests
         Assert.Equal("fightScene", Engine.SceneName);
         Engine.Run(4.1f);
         Assert.Equal("continueScene", Engine.SceneName);
+        Assert.Single(log, line => line.EndsWith("Fading to continue scene"));
+        Engine.Output = null;
     }
 
     [Fact]
