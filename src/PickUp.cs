@@ -31,7 +31,7 @@ public class PickUp : MonoBehaviour
       if(coll.gameObject.tag == "Player"){
         coll.gameObject.GetComponent<CharacterAnimator>().currentAnimation = CharacterAnimator.CharacterAnimation.Powerup;
         myAudioSource.clip = fx_levelup;
-        myAudioSource.Play();
+        AudioSource.PlayClipAtPoint(myAudioSource.clip, myTransform.position);
         Camera.main.GetComponent<CameraShaker>().Shake(0.05f);
       }
       Destroy(gameObject) ;

@@ -27,7 +27,7 @@ public class SmallPickup : MonoBehaviour {
     void OnTriggerEnter2D(Collider2D coll) {
         if (coll.gameObject.tag == "Player") {
             myAudioSource.clip = fx_levelup;
-            myAudioSource.Play();
+            AudioSource.PlayClipAtPoint(myAudioSource.clip, myTransform.position);
             Destroy(this.gameObject);
         }
     }

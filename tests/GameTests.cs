@@ -16,6 +16,7 @@ public class GameTests
     static T Find<T>() => Engine.Objects.Select(o => o.GetComponent<T>()).FirstOrDefault(c => c != null);
     static Image Image(string name) => GameObject.Find(name).GetComponent<Image>();
     static void Touch(string name) => Engine.Touch(GameObject.Find(name), 0.1f);
+    static bool LevelUpSounding() => Engine.Objects.Any(o => o.GetComponent<AudioSource>()?.clip?.name == "sfx/levelup");
 
     static void Fight(int round, int kid)
     {
@@ -161,7 +162,12 @@ public class GameTests
         var enemy = Find<EnemyControl>();
         Assert.Equal(10, kid.power);
         Assert.Equal(0.1f, Image("KidPower").fillAmount);
+        Assert.True(LevelUpSounding());
         Engine.Run(5.5f);
+        Assert.False(LevelUpSounding());
+        Object.Instantiate(kid.pickupSpawner.GetComponent<SpawnerPickUpPlayer>().SpawnerGO, kid.transform.position + new Vector3(0, 0.5f, 0), Quaternion.identity);
+        Engine.Run(0.5f);
+        Assert.True(LevelUpSounding());
         int power = kid.power;
         Engine.Key("ctrl", 0.1f);
         Assert.Equal(power - 5, kid.power);

@@ -20,6 +20,7 @@ namespace UnityEngine
         public override int GetHashCode() => base.GetHashCode();
 
         public static void Destroy(Object o) => Engine.Destroy(o);
+        public static void Destroy(Object o, float t) => Engine.Destroy(o, t);
         public static void DontDestroyOnLoad(Object o) => ((o as Component)?.gameObject ?? (GameObject)o).kept = true;
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
             => (T)(Object)Engine.Instantiate(original as GameObject, position);

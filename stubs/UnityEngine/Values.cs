@@ -130,7 +130,7 @@ namespace UnityEngine
     }
 
     public class Sprite : Object { }
-    public class AudioClip : Object { }
+    public class AudioClip : Object { public float length = 1; } // a placeholder clip: a second of silence
     public class TextAsset : Object { }
 
     public class SpriteRenderer : Behaviour
@@ -147,6 +147,16 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip clip)
         {
             if (clip) Engine.Print("sound " + clip.name);
+        }
+
+        // Plays from a new object of its own, destroyed when the clip ends, so the sound outlives its caller.
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
+        {
+            var source = new GameObject("One shot audio").AddComponent<AudioSource>();
+            source.transform.position = position;
+            source.clip = clip;
+            source.Play();
+            Destroy(source.gameObject, clip.length);
         }
     }
 
