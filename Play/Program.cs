@@ -18,10 +18,10 @@ public static class Program
         {
             var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) continue;
-            float seconds = words.Length > 2 ? float.Parse(words[2], CultureInfo.InvariantCulture) : 0.1f;
+            float seconds = words.Length > 2 && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out var s) ? s : 0.1f;
             switch (words[0])
             {
-                case "wait": Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
+                case "wait" when words.Length > 1 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var wait): Engine.Run(wait); break;
                 case "key" when words.Length > 1: Engine.Key(words[1], seconds); break;
                 case "touch" when words.Length == 1: Engine.Key("mouse 0", 0.1f); break;
                 case "touch":

@@ -31,3 +31,17 @@ public class EngineTests
         Assert.False(thrown[0]);
     }
 }
+
+public class PlayTests
+{
+    [Fact]
+    public void PlayReadsCommandsUntilTheEndOfInput()
+    {
+        Engine.Reset();
+        var output = new System.IO.StringWriter();
+        System.Console.SetOut(output);
+        System.Console.SetIn(new System.IO.StringReader("wait\nwait 1.5\nkey x\nwait 1.1\ntype three or more words\nlook\n"));
+        Program.Main();
+        Assert.Contains(System.Environment.NewLine + "scene kidSelectScene" + System.Environment.NewLine, output.ToString());
+    }
+}
