@@ -42,6 +42,7 @@ public class PlayTests
         System.Console.SetOut(output);
         System.Console.SetIn(new System.IO.StringReader("wait\nwait 1.5\nkey x\nwait 1.1\ntype three or more words\nlook\n"));
         Program.Main();
+        Engine.Output = null;
         Assert.Contains(System.Environment.NewLine + "scene kidSelectScene" + System.Environment.NewLine, output.ToString());
     }
 }
