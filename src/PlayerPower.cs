@@ -20,9 +20,8 @@ public class PlayerPower : MonoBehaviour {
     void Update() {
         timeLeft -= Time.deltaTime;
         if (timeLeft<0) {
-            var parent = gameObject;
             Destroy(this);
-            Destroy(parent);
+            Destroy(gameObject);
         }
         transform.position = new Vector3(transform.position.x+0.1f, transform.position.y, 0);
     }
@@ -32,9 +31,8 @@ public class PlayerPower : MonoBehaviour {
 
 
         if(coll.gameObject.tag == "enemy") {
-            var parent = gameObject;
             Destroy(this);
-            Destroy(parent);
+            Destroy(gameObject);
        }
 
     }
