@@ -149,7 +149,7 @@ public class PlayerControl : MonoBehaviour {
 
 
             int animationMod = (int)(Time.realtimeSinceStartup * 3) % 2;
-            int megaboyAnimationMod = (int)Mathf.Abs(animationMod);
+            int megaboyAnimationMod = Mathf.Abs(animationMod);
             if (GameManager.round == 1) {
                 megaboyAnimationMod += 19;
             }

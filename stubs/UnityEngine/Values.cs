@@ -51,6 +51,7 @@ namespace UnityEngine
     public static class Mathf
     {
         public static float Abs(float f) => Math.Abs(f);
+        public static int Abs(int value) => Math.Abs(value);
     }
 
     public static class Random
